@@ -15,7 +15,7 @@ public class ProgramTests
         return dir.FullName;
     }
 
-    // Waits for the log, then ends the process by its id, since its message box stays open.
+    // Waits for the log, then ends the process, since its message box stays open.
     static string Run(string program, string workDir, string log, params string[] args)
     {
         var start = new ProcessStartInfo("mono") { WorkingDirectory = workDir };
@@ -24,12 +24,13 @@ public class ProgramTests
             start.ArgumentList.Add(arg);
         start.Environment["PATH"] = Path.Combine(Root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH");
         start.Environment["MONO_IOMAP"] = "all";
-        int id = Process.Start(start)!.Id;
+        using var process = Process.Start(start)!;
         try
         {
             var deadline = DateTime.Now.AddSeconds(60);
             while (!File.Exists(log) || new FileInfo(log).Length == 0)
             {
+                Assert.False(process.HasExited, program + " ended without output.log");
                 Assert.True(DateTime.Now < deadline, "no output.log from " + program);
                 Thread.Sleep(200);
             }
@@ -37,7 +38,7 @@ public class ProgramTests
         }
         finally
         {
-            Process.GetProcessById(id).Kill();
+            process.Kill();
         }
     }
 
