@@ -55,26 +55,27 @@ public class ProgramTests
     }
 
     [Fact]
-    public void FoldersSelectCompilesEveryMatchingFileInOneRunAndLogsToWorkingFolder()
+    public void FoldersSelectCompilesEveryMatchingFileInOneRunAndLogsAboveTheFolder()
     {
-        string folder = Folder("a.jspp", "sub/B.JPP", "c.txt");
+        string project = Folder("src/a.jspp", "src/sub/B.JPP", "src/c.txt");
+        string folder = Path.Combine(project, "src");
         string work = Folder();
-        string log = Run("001_WindowsFormsApplication1", work, Path.Combine(work, "output.log"), folder, "--execute");
+        string log = Run("001_WindowsFormsApplication1", work, Path.Combine(project, "output.log"), folder, "--execute");
         Assert.Contains("Compiling " + Path.Combine(folder, "a.jspp") + "\r\n", log);
         Assert.Contains("Compiling " + Path.Combine(folder, "sub", "B.JPP") + "\r\n", log);
-        Assert.Contains(" OK  2 file(s) compiled\r\nprint(\"a.jspp\");\r\nprint(\"sub/B.JPP\");\r\n", log);
+        Assert.Contains(" OK  2 file(s) compiled\r\nprint(\"src/a.jspp\");\r\nprint(\"src/sub/B.JPP\");\r\n", log);
         Assert.DoesNotContain("c.txt", log);
-        Assert.False(File.Exists(Path.Combine(folder, "output.log")));
+        Assert.False(File.Exists(Path.Combine(work, "output.log")));
     }
 
     [Fact]
-    public void FoldersSelectGivesSingleFileItsOutputInWorkingFolder()
+    public void FoldersSelectGivesSingleFileItsOutputAboveTheFolder()
     {
-        string folder = Folder("a.jspp");
+        string project = Folder("src/a.jspp");
         string work = Folder();
-        string log = Run("001_WindowsFormsApplication1", work, Path.Combine(work, "output.log"), folder);
+        string log = Run("001_WindowsFormsApplication1", work, Path.Combine(project, "output.log"), Path.Combine(project, "src"));
         Assert.Contains(" OK  1 file(s) compiled", log);
-        Assert.Equal("print(\"a.jspp\");\n", File.ReadAllText(Path.Combine(work, "a.jspp.js")));
+        Assert.Equal("print(\"src/a.jspp\");\n", File.ReadAllText(Path.Combine(project, "a.jspp.js")));
     }
 
     [Fact]

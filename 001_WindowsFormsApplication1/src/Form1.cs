@@ -102,9 +102,8 @@ namespace WindowsFormsApplication1
                 vDir = Directory.GetParent(vDir).FullName;//Backup 1 directory
             }
             catch { }
-            // Whatever the block above computed, the compiler runs in, writes output.log to, and
-            // names single-file output after the process's current working folder.
-            vDir = Directory.GetCurrentDirectory();
+            // The compiler runs in the folder above the first file's folder, and output.log and a
+            // single file's output are written there.
 
             Process vProcStart;
             // Paths are joined by quote-space-quote, so one entry after splitting means a single
@@ -145,6 +144,7 @@ namespace WindowsFormsApplication1
             {
                 vPStart += vProcStart.StandardOutput.ReadLine() + "\r\n";
             }
+            vProcStart.Dispose();
             // A failed log write is ignored and the output is still returned for display.
             try
             {

@@ -82,6 +82,7 @@ namespace WindowsFormsApplication1
                             isCompile = true;
                         }
                     }
+                    browser.Dispose();
                     try
                     {
                         string strPath = "";
@@ -119,28 +120,34 @@ namespace WindowsFormsApplication1
             MyClass info = null;
             bool rtn = false;
             Program.memMutex.WaitOne();
-            using (MemoryMappedFile mmf = MemoryMappedFile.OpenExisting("MyMemoryMappedFile", MemoryMappedFileRights.ReadWrite))
+            try
             {
-                using (MemoryMappedViewStream stream = mmf.CreateViewStream(0, 0, MemoryMappedFileAccess.Read))
+                using (MemoryMappedFile mmf = MemoryMappedFile.OpenExisting("MyMemoryMappedFile", MemoryMappedFileRights.ReadWrite))
                 {
-                    info = MyClass.ReadFrom(stream);
-                }
-
-                // argsLen starts at 0 and the first instance always writes at least one character,
-                // so the first call always reads the data.
-                if (argsLen != info.MyValueA.Length)
-                {
-                    argsLen = info.MyValueA.Length;                                        
-                    strData = info.MyValueA;
-                    mArg = info.MyValueB;
-                    if (mArg == null)
+                    using (MemoryMappedViewStream stream = mmf.CreateViewStream(0, 0, MemoryMappedFileAccess.Read))
                     {
-                        mArg = "";
+                        info = MyClass.ReadFrom(stream);
                     }
-                    rtn = true;
+
+                    // argsLen starts at 0 and the first instance always writes at least one
+                    // character, so the first call always reads the data.
+                    if (argsLen != info.MyValueA.Length)
+                    {
+                        argsLen = info.MyValueA.Length;                                        
+                        strData = info.MyValueA;
+                        mArg = info.MyValueB;
+                        if (mArg == null)
+                        {
+                            mArg = "";
+                        }
+                        rtn = true;
+                    }
                 }
             }
-            Program.memMutex.ReleaseMutex();
+            finally
+            {
+                Program.memMutex.ReleaseMutex();
+            }
             return rtn;
         }
     }

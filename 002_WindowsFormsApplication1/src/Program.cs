@@ -80,9 +80,10 @@ namespace WindowsFormsApplication1
             // the mutex alone decides.
             if (singleEx || (!singleEx && SingleMutex.WaitOne(1, true)))
             {
-                // 4096 bytes holds the whole encoded path list; it must stay open for the life of
-                // the form, since later launches and the form open it by name.
-                using (MemoryMappedFile mmf = MemoryMappedFile.CreateNew("MyMemoryMappedFile", 4096))
+                // 1 MB holds the encoded path list for more files than one compiler command line
+                // can take; it must stay open for the life of the form, since later launches and
+                // the form open it by name.
+                using (MemoryMappedFile mmf = MemoryMappedFile.CreateNew("MyMemoryMappedFile", 1024 * 1024))
                 {
                     memMutex.WaitOne();
                     using (MemoryMappedViewStream stream = mmf.CreateViewStream())
@@ -125,24 +126,30 @@ namespace WindowsFormsApplication1
                         // The read and rewrite run under one lock, so two launches at once cannot
                         // both append to the same old list and lose a path.
                         memMutex.WaitOne();
-                        using (MemoryMappedViewStream stream = mmf.CreateViewStream(0, 0, MemoryMappedFileAccess.Read))
+                        try
                         {
-                            info = MyClass.ReadFrom(stream);
-                        }
-
-                        using (MemoryMappedViewStream stream = mmf.CreateViewStream())
-                        {
-                            info.MyValueA = info.MyValueA + " \"" + CmdArgs[1] + "\"";
-                            if (CmdArgs.Length > 2)
+                            using (MemoryMappedViewStream stream = mmf.CreateViewStream(0, 0, MemoryMappedFileAccess.Read))
                             {
-                                // A later launch's extra argument replaces any earlier one; only
-                                // the last one given is kept.
-                                info.MyValueB = CmdArgs[2];
+                                info = MyClass.ReadFrom(stream);
                             }
-                            info.WriteTo(stream);
-                            stream.Seek(0, SeekOrigin.Begin);
+
+                            using (MemoryMappedViewStream stream = mmf.CreateViewStream())
+                            {
+                                info.MyValueA = info.MyValueA + " \"" + CmdArgs[1] + "\"";
+                                if (CmdArgs.Length > 2)
+                                {
+                                    // A later launch's extra argument replaces any earlier
+                                    // one; only the last one given is kept.
+                                    info.MyValueB = CmdArgs[2];
+                                }
+                                info.WriteTo(stream);
+                                stream.Seek(0, SeekOrigin.Begin);
+                            }
                         }
-                        memMutex.ReleaseMutex();
+                        finally
+                        {
+                            memMutex.ReleaseMutex();
+                        }
                     }
                     memMutex.Close();
                 }
