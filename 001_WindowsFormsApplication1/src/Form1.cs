@@ -42,14 +42,14 @@ namespace WindowsFormsApplication1
                     if (vArgs.Length > 2)
                         vArgParam = vArgs[2] + " ";
 
-                    string[] vDirectories = Directory.GetFiles(vDirectory, "*", SearchOption.AllDirectories);
+                    string[] vPaths = Directory.GetFiles(vDirectory, "*", SearchOption.AllDirectories);
                     string vFiles = "";
-                    foreach (string vD in vDirectories)
+                    foreach (string vPath in vPaths)
                     {
                         // The extension match ignores case. Each path is quoted and prefixed with
                         // a space, so the list begins with a space that procCompile trims.
-                        if (vD.ToLower().EndsWith(".jspp") || vD.ToLower().EndsWith(".jpp"))
-                            vFiles += " \"" + vD + "\"";
+                        if (vPath.ToLower().EndsWith(".jspp") || vPath.ToLower().EndsWith(".jpp"))
+                            vFiles += " \"" + vPath + "\"";
                     }
 
                     if (vFiles.Length > 0)
@@ -70,14 +70,14 @@ namespace WindowsFormsApplication1
             Close();
         }
 
-        private int procCmpileFolder(string vArgParam, string vDirectory)
+        private int procCompileFolder(string vArgParam, string vDirectory)
         {
             int vCount = 0;
             string vFiles = "";
-            foreach (string vD in Directory.GetFiles(vDirectory))
+            foreach (string vPath in Directory.GetFiles(vDirectory))
             {
-                if (vD.EndsWith(".jspp") || vD.EndsWith(".jpp"))
-                    vFiles += " \"" + vD + "\"";
+                if (vPath.EndsWith(".jspp") || vPath.EndsWith(".jpp"))
+                    vFiles += " \"" + vPath + "\"";
             }
             if (vFiles.Length > 0)
             {
@@ -137,24 +137,24 @@ namespace WindowsFormsApplication1
             }
 
             vProcStart.Start();
-            string vPStart = "";
+            string vOutput = "";
             // Reads standard output to its end before returning, so this waits until the compiler
             // closes its output. Standard error is not redirected and does not reach the log.
             while (!vProcStart.StandardOutput.EndOfStream)
             {
-                vPStart += vProcStart.StandardOutput.ReadLine() + "\r\n";
+                vOutput += vProcStart.StandardOutput.ReadLine() + "\r\n";
             }
             vProcStart.Dispose();
             // A failed log write is ignored and the output is still returned for display.
             try
             {
                 if (vDir.Length > 0)
-                    File.WriteAllText(vDir + "\\output.log", vPStart);
+                    File.WriteAllText(vDir + "\\output.log", vOutput);
             }
             catch
             {
             }
-            return vPStart;
+            return vOutput;
         }
     }
 }
