@@ -54,7 +54,7 @@ namespace WindowsFormsApplication1
                 }
                 else
                 {
-                    var browser = new System.Diagnostics.Process()
+                    var compiler = new System.Diagnostics.Process()
                     {
                         StartInfo = new System.Diagnostics.ProcessStartInfo()
                         {
@@ -66,13 +66,13 @@ namespace WindowsFormsApplication1
                         }
                     };
 
-                    browser.Start();
+                    compiler.Start();
                     string strAll = "";
                     bool isCompile = false;
                     string strLine = "";
-                    while (!browser.StandardOutput.EndOfStream)
+                    while (!compiler.StandardOutput.EndOfStream)
                     {
-                        strLine = browser.StandardOutput.ReadLine()+ "\r\n";  
+                        strLine = compiler.StandardOutput.ReadLine()+ "\r\n";  
                         strAll += strLine;                      
                         // With --execute, text printed before the first line starting " OK " is
                         // dropped, so only output after that line is shown and saved.
@@ -82,7 +82,7 @@ namespace WindowsFormsApplication1
                             isCompile = true;
                         }
                     }
-                    browser.Dispose();
+                    compiler.Dispose();
                     try
                     {
                         string strPath = "";
@@ -131,11 +131,11 @@ namespace WindowsFormsApplication1
 
                     // argsLen starts at 0 and the first instance always writes at least one
                     // character, so the first call always reads the data.
-                    if (argsLen != info.MyValueA.Length)
+                    if (argsLen != info.Paths.Length)
                     {
-                        argsLen = info.MyValueA.Length;                                        
-                        strData = info.MyValueA;
-                        mArg = info.MyValueB;
+                        argsLen = info.Paths.Length;                                        
+                        strData = info.Paths;
+                        mArg = info.Argument;
                         if (mArg == null)
                         {
                             mArg = "";

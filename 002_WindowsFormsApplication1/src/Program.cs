@@ -14,8 +14,8 @@ namespace WindowsFormsApplication1
     [Serializable]
     public class MyClass
     {
-        public String MyValueA { get; set; }
-        public String MyValueB { get; set; }
+        public String Paths { get; set; }
+        public String Argument { get; set; }
 
         /// <summary>
         /// Each value is written as a presence flag followed, when present, by a length-prefixed
@@ -24,8 +24,8 @@ namespace WindowsFormsApplication1
         public void WriteTo(Stream stream)
         {
             BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8);
-            WriteValue(writer, MyValueA);
-            WriteValue(writer, MyValueB);
+            WriteValue(writer, Paths);
+            WriteValue(writer, Argument);
             writer.Flush();
         }
 
@@ -33,8 +33,8 @@ namespace WindowsFormsApplication1
         {
             BinaryReader reader = new BinaryReader(stream, Encoding.UTF8);
             MyClass info = new MyClass();
-            info.MyValueA = ReadValue(reader);
-            info.MyValueB = ReadValue(reader);
+            info.Paths = ReadValue(reader);
+            info.Argument = ReadValue(reader);
             return info;
         }
 
@@ -93,17 +93,17 @@ namespace WindowsFormsApplication1
                         {
                             // Each path is stored with a leading space and surrounding quotes, so
                             // appending builds a ready-made argument list.
-                            mydata.MyValueA = " \"" + CmdArgs[1] + "\"";
+                            mydata.Paths = " \"" + CmdArgs[1] + "\"";
                             if (CmdArgs.Length > 2)
                             {
-                                mydata.MyValueB = CmdArgs[2];
+                                mydata.Argument = CmdArgs[2];
                             }
                         }
                         else
                         {
                             // A single space keeps the length above 0, so the form's first read
                             // still counts as new data.
-                            mydata.MyValueA = " ";
+                            mydata.Paths = " ";
                         }
                         mydata.WriteTo(stream);
                         stream.Seek(0, SeekOrigin.Begin);
@@ -135,12 +135,12 @@ namespace WindowsFormsApplication1
 
                             using (MemoryMappedViewStream stream = mmf.CreateViewStream())
                             {
-                                info.MyValueA = info.MyValueA + " \"" + CmdArgs[1] + "\"";
+                                info.Paths = info.Paths + " \"" + CmdArgs[1] + "\"";
                                 if (CmdArgs.Length > 2)
                                 {
                                     // A later launch's extra argument replaces any earlier
                                     // one; only the last one given is kept.
-                                    info.MyValueB = CmdArgs[2];
+                                    info.Argument = CmdArgs[2];
                                 }
                                 info.WriteTo(stream);
                                 stream.Seek(0, SeekOrigin.Begin);
